@@ -1076,18 +1076,20 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				// close, EMA8 under EMA20, a close above EMA62, and DI+ above DI-. Together these
 				// mark a possible top of an up move.
 				if((EMA(199)[0] > EMA(200)[0]) && EMA(199)[0]-EMA(200)[0]-(EMA(199)[1]-EMA(200)[1]) < EMA(199)[1]-EMA(200)[1]-(EMA(199)[2]-EMA(200)[2]) 
-				&& Close[1] > Close[0] && nExhaustCount == 0 && EMA(8)[0] < EMA(20)[0] && Close[0] > EMA(62)[0] && DM(14).DiPlus[0] > DM(14).DiMinus[0])
+				&& Close[1] > Close[0] && EMA(8)[0] < EMA(20)[0] && Close[0] > EMA(62)[0] && DM(14).DiPlus[0] > DM(14).DiMinus[0])
 				{
-					Draw.ArrowDown(this, "exhaust" + CurrentBar, false, Time[0], High[0], Brushes.Wheat);
+					if(nExhaustCount == 0)
+						Draw.ArrowDown(this, "exhaust" + CurrentBar, false, Time[0], High[0], Brushes.Wheat);
 					// The counter stops a second arrow on the next bar while the condition still
 					// holds. Only a bar that meets neither condition resets it to 0, so each run
 					// of matching bars gets only one arrow.
 					nExhaustCount++;
 				}
 				else if((EMA(199)[0] < EMA(200)[0]) && EMA(199)[0]-EMA(200)[0]-(EMA(199)[1]-EMA(200)[1]) > EMA(199)[1]-EMA(200)[1]-(EMA(199)[2]-EMA(200)[2])
-				&& Close[1] < Close[0] && nExhaustCount == 0 && EMA(8)[0] > EMA(20)[0] && Close[0] <EMA(62)[0] && DM(14).DiPlus[0] < DM(14).DiMinus[0])
+				&& Close[1] < Close[0] && EMA(8)[0] > EMA(20)[0] && Close[0] <EMA(62)[0] && DM(14).DiPlus[0] < DM(14).DiMinus[0])
 				{
-					Draw.ArrowUp(this, "exhaust" + CurrentBar, false, Time[0], Low[0], Brushes.Wheat);
+					if(nExhaustCount == 0)
+						Draw.ArrowUp(this, "exhaust" + CurrentBar, false, Time[0], Low[0], Brushes.Wheat);
 					nExhaustCount++;
 				}
 				else

@@ -47,6 +47,7 @@ namespace NinjaTrader.NinjaScript.Indicators
 
 		public bool ArePlotsConfigurable { get; set; }
 
+		[XmlIgnore]
 		public State State { get; private set; }
 
 		[XmlIgnore]
@@ -91,8 +92,10 @@ namespace NinjaTrader.NinjaScript.Indicators
 		[XmlIgnore]
 		public List<string> PlayedSounds { get; } = new List<string>();
 
+		[XmlIgnore]
 		public double TickSize { get; private set; }
 
+		[XmlIgnore]
 		public int BarsInProgress { get; private set; }
 
 		public Bars Bars

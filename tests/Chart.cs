@@ -23,16 +23,15 @@ static class Chart
 		return indicator;
 	}
 
-	/// <summary>One bar a close, opening at the last close, fed to the chart and to series 1.</summary>
-	public static void Feed(TalreDex indicator, IEnumerable<double> closes, double wick = 0.5)
+	/// <summary>One bar a close, opening at the last close, fed to the chart and to series 1, or to the series named.</summary>
+	public static void Feed(TalreDex indicator, IEnumerable<double> closes, params int[] series)
 	{
 		foreach (double close in closes)
 		{
 			int bar = indicator.BarsArray[0].CurrentBar + 1;
 			double open = bar == 0 ? close : indicator.BarsArray[0].Close.GetValueAt(bar - 1);
-			double high = Math.Max(open, close) + wick, low = Math.Min(open, close) - wick;
-			foreach (int series in new[] { 0, 1 })
-				indicator.AddBar(series, Start.AddMinutes(bar), open, high, low, close);
+			foreach (int index in series.Length > 0 ? series : new[] { 0, 1 })
+				indicator.AddBar(index, Start.AddMinutes(bar), open, Math.Max(open, close) + 0.5, Math.Min(open, close) - 0.5, close);
 		}
 	}
 
