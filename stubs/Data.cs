@@ -124,7 +124,7 @@ namespace NinjaTrader.NinjaScript
 		}
 
 		/// <summary>The number of bars written so far.</summary>
-		public int Count
+		internal int Count
 		{
 			get { return values.Count; }
 		}
