@@ -1134,9 +1134,9 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				dEMA8			= EMA(8)[0];
 				dEMA201			= SMA(20)[0];
 				// The angles read the plotted series 10 bars back, so they wait until enough
-				// history exists. Until then the angle fields keep their default of 0, which
-				// leaves the default line colours in place.
-				if (CurrentBar > 11)
+				// history exists on both series. Until then the angle fields keep their default
+				// of 0, which leaves the default line colours in place.
+				if (CurrentBar > 11 && CurrentBars[0] > 10)
 				{
 					AngleString = GetAngle(dEMA200,BaseLine[10],TickSize);
 					d50EMALine = GetAngle(dEMA50,MinorTrend[10],TickSize);
@@ -1555,8 +1555,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			}
 			
 			// The ribbon uses the same period series as the transition test above: base plus 0 to
-			// 7 increments.
-			if(bShowRibbon == true)
+			// 7 increments, on the chart's own bars.
+			if(bShowRibbon == true && BarsInProgress == 0)
 			{
 				Line1[0] 		= EMA(nBasePeriod)[0];													
 				Line2[0] 		= EMA(nBasePeriod + nIncrementalPeriod)[0];	

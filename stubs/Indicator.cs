@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Media;
 using System.Xml.Serialization;
 using NinjaTrader.Data;
@@ -117,6 +118,12 @@ namespace NinjaTrader.NinjaScript.Indicators
 		public int CurrentBar
 		{
 			get { return Bars.CurrentBar; }
+		}
+
+		/// <summary>The current bar of each series, by index in BarsArray.</summary>
+		public int[] CurrentBars
+		{
+			get { return barsArray.Select(bars => bars.CurrentBar).ToArray(); }
 		}
 
 		public Series<DateTime> Time

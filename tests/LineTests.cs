@@ -38,6 +38,18 @@ public class LineTests
 		Assert.Equal(indicator.EMA(800)[1], indicator.InstitutionLine[0]);
 	}
 
+	[Fact]
+	public void AnglesWaitForTenChartBarsWhenTheAddedSeriesIsFaster()
+	{
+		TalreDex indicator = Chart.Load(t => { t.UseSpecifiedTimeFrame = true; t.TimeFrameInMinutes = 1; }, BarsPeriodType.Minute, 5);
+		Chart.Feed(indicator, Chart.Path(100, 1, 8), 0);
+		Chart.Feed(indicator, Chart.Path(100, 0.2, 40), 1);
+		double baseLine = indicator.EMA(200)[0];
+		Chart.Feed(indicator, Chart.Path(108, 1, 4), 0);
+
+		Assert.Equal(baseLine, indicator.BaseLine[0]);
+	}
+
 	[Theory]
 	[InlineData(1.0, true)]
 	[InlineData(0.001, false)]
@@ -77,11 +89,16 @@ public class LineTests
 	[Fact]
 	public void RibbonLinesHoldEmasOfEvenlySpacedPeriods()
 	{
-		TalreDex indicator = Chart.Load(t => { t.ShowRibbon = true; t.BasePeriod = 5; t.IncrementalPeriod = 3; });
+		TalreDex indicator = Chart.Load(t => { t.ShowRibbon = true; t.BasePeriod = 5; t.IncrementalPeriod = 3; t.UseSpecifiedTimeFrame = true; });
 		Chart.Feed(indicator, Chart.Path(100, 1, 30));
 
 		for (int k = 0; k < 8; k++)
 			Assert.Equal(indicator.EMA(5 + 3 * k)[0], indicator.Values[5 + k][0]);
+
+		// Bars of the added series alone leave the chart's ribbon as it was.
+		double[] ribbon = indicator.Values.Skip(5).Take(8).Select(line => line[0]).ToArray();
+		Chart.Feed(indicator, Chart.Path(200, 1, 6), 1);
+		Assert.Equal(ribbon, indicator.Values.Skip(5).Take(8).Select(line => line[0]));
 	}
 
 	[Fact]
