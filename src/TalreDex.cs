@@ -36,11 +36,11 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		private DateTime tTimecrossed;
 		private double dEMA8;
 		private double dEMA201;
-		private double AngleString;	
-		private double d50EMALine;
-		private double dEMA120line;
-		private double dEMA400Line;
-		private double dEMA800Line;
+		private double dEMA200Angle;	
+		private double dEMA50Angle;
+		private double dEMA120Angle;
+		private double dEMA400Angle;
+		private double dEMA800Angle;
 		private double dEMA120;
 		private double dEMA400;
 		private double dEMA800;
@@ -1138,11 +1138,11 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				// of 0, which leaves the default line colours in place.
 				if (CurrentBar > 11 && CurrentBars[0] > 10)
 				{
-					AngleString = GetAngle(dEMA200,BaseLine[10],TickSize);
-					d50EMALine = GetAngle(dEMA50,MinorTrend[10],TickSize);
-					dEMA120line =GetAngle(dEMA120,TRENDCHANGE[10],TickSize);
-					dEMA400Line =GetAngle(dEMA400,ChangeOver[10],TickSize);
-					dEMA800Line =GetAngle(dEMA800,InstitutionLine[10],TickSize);
+					dEMA200Angle = GetAngle(dEMA200,BaseLine[10],TickSize);
+					dEMA50Angle = GetAngle(dEMA50,MinorTrend[10],TickSize);
+					dEMA120Angle =GetAngle(dEMA120,TRENDCHANGE[10],TickSize);
+					dEMA400Angle =GetAngle(dEMA400,ChangeOver[10],TickSize);
+					dEMA800Angle =GetAngle(dEMA800,InstitutionLine[10],TickSize);
 				}	
 			}
 			
@@ -1200,30 +1200,30 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				// between -5 and 5 degrees and not 0. A rising value gets the strengthening colour
 				// and a falling one the weakening colour. Steeper angles keep the plot's base
 				// brush.
-				if(dEMA400Line < 5 && dEMA400Line > 0 && ChangeOver[0] > ChangeOver[1])
+				if(dEMA400Angle < 5 && dEMA400Angle > 0 && ChangeOver[0] > ChangeOver[1])
 				{
 					PlotBrushes[4][0] = pFoundationStrengthiningColor;
 				}
-				else if(dEMA400Line < 5 && dEMA400Line > 0 && ChangeOver[0] < ChangeOver[1])
+				else if(dEMA400Angle < 5 && dEMA400Angle > 0 && ChangeOver[0] < ChangeOver[1])
 				{
 					PlotBrushes[4][0] = pFoundationWeakeningColor;
 				}
 
-				if(dEMA400Line > -5 && dEMA400Line < 0 && ChangeOver[0] < ChangeOver[1])
+				if(dEMA400Angle > -5 && dEMA400Angle < 0 && ChangeOver[0] < ChangeOver[1])
 				{
 					PlotBrushes[4][0] = pFoundationWeakeningColor;
 				}
-				else if(dEMA400Line > -5 && dEMA400Line < 0 && ChangeOver[0] > ChangeOver[1])
+				else if(dEMA400Angle > -5 && dEMA400Angle < 0 && ChangeOver[0] > ChangeOver[1])
 				{
 					PlotBrushes[4][0] = pFoundationStrengthiningColor;
 				}
 
 				// Same rule for the institution line, but only for shallow negative angles.
-				if(dEMA800Line > -5 && dEMA800Line < 0 && InstitutionLine[0] < InstitutionLine[1])
+				if(dEMA800Angle > -5 && dEMA800Angle < 0 && InstitutionLine[0] < InstitutionLine[1])
 				{
 					PlotBrushes[15][0] = pInstitutionWeakeningColor;
 				}
-				else if(dEMA800Line > -5 && dEMA800Line < 0 && InstitutionLine[0] > InstitutionLine[1])
+				else if(dEMA800Angle > -5 && dEMA800Angle < 0 && InstitutionLine[0] > InstitutionLine[1])
 				{
 					PlotBrushes[15][0] = pInstitutionStrengthiningColor;
 				}
@@ -1267,58 +1267,58 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				    // degrees in either direction gets the strong colour, over 5 the intermediate
 				    // colour, and any other non-zero angle the minor colour. An angle of exactly 0
 				    // keeps the colour set just above.
-				    if(AngleString > 0)
+				    if(dEMA200Angle > 0)
 						PlotBrushes[0][0] = pTrendChangeColor;	
 
-					if(AngleString > 5)
+					if(dEMA200Angle > 5)
 						PlotBrushes[0][0] = pEMA50;	
 
-					if(AngleString > 10)
+					if(dEMA200Angle > 10)
 						PlotBrushes[0][0] = pEMA200;	
 
-					if(AngleString < 0)
+					if(dEMA200Angle < 0)
 						PlotBrushes[0][0] = pTrendChangeColor;	
 
-					if(AngleString < -5)
+					if(dEMA200Angle < -5)
 						PlotBrushes[0][0] = pEMA50;	
 
-					if(AngleString < -10)
+					if(dEMA200Angle < -10)
 						PlotBrushes[0][0] = pEMA200;	
 
-					if(d50EMALine > 0)
+					if(dEMA50Angle > 0)
 						PlotBrushes[1][0] = pTrendChangeColor;	
 
-					if(d50EMALine > 5)
+					if(dEMA50Angle > 5)
 						PlotBrushes[1][0] = pEMA50;	
 
-					if(d50EMALine > 10)
+					if(dEMA50Angle > 10)
 						PlotBrushes[1][0] = pEMA200;	
 
-					if(d50EMALine < 0)
+					if(dEMA50Angle < 0)
 						PlotBrushes[1][0] = pTrendChangeColor;	
 
-					if(d50EMALine < -5)
+					if(dEMA50Angle < -5)
 						PlotBrushes[1][0] = pEMA50;	
 
-					if(d50EMALine < -10)
+					if(dEMA50Angle < -10)
 						PlotBrushes[1][0] = pEMA200;	
 
-					if(dEMA120line > 0)
+					if(dEMA120Angle > 0)
 						PlotBrushes[3][0] = pTrendChangeColor;	
 
-					if(dEMA120line > 5)
+					if(dEMA120Angle > 5)
 						PlotBrushes[3][0] = pEMA50;	
 
-					if(dEMA120line > 10)
+					if(dEMA120Angle > 10)
 						PlotBrushes[3][0] = pEMA200;	
 
-					if(dEMA120line < 0)
+					if(dEMA120Angle < 0)
 						PlotBrushes[3][0] = pTrendChangeColor;	
 
-					if(dEMA120line < -5)
+					if(dEMA120Angle < -5)
 						PlotBrushes[3][0] = pEMA50;	
 
-					if(dEMA120line < -10)
+					if(dEMA120Angle < -10)
 						PlotBrushes[3][0] = pEMA200;	
 				}
 				else
