@@ -29,13 +29,13 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		private int nEnterCount;
 		private double dDayEMA;
 		private int nSoundCount;
-		private double dCCI14;
+		private double dCCI50;
 		private bool bEMACrossedUp; 
 		private bool bEMACrossedDown;
 		private int nCrossedOverCurrentBar;
 		private DateTime tTimecrossed;
 		private double dEMA8;
-		private double dEMA201;
+		private double dSMA20;
 		private double dEMA200Angle;	
 		private double dEMA50Angle;
 		private double dEMA120Angle;
@@ -1114,7 +1114,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				dEMA120			= EMA(nTrendChangePeriod)[0];
 				dEMA400			= EMA(400)[0];
 				dEMA800			= EMA(800)[0];
-				dCCI14			= CCI(50)[0];
+				dCCI50			= CCI(50)[0];
 				// This resets on every secondary bar. The re-entry colour and sound further down
 				// can therefore fire at most once for each bar of the added series, however many
 				// primary bars fall inside it.
@@ -1132,7 +1132,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				dEMA400			= EMA(400)[0];
 				dEMA800			= EMA(800)[0];
 				dEMA8			= EMA(8)[0];
-				dEMA201			= SMA(20)[0];
+				dSMA20			= SMA(20)[0];
 				// The angles read the plotted series 10 bars back, so they wait until enough
 				// history exists on both series. Until then the angle fields keep their default
 				// of 0, which leaves the default line colours in place.
@@ -1158,7 +1158,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				if(bShowEntryExit)
 				{
 					EMA8[0]						= dEMA8;
-					SMA20[0]					= dEMA201;
+					SMA20[0]					= dSMA20;
 					// The bool flags make this branch run only on the first bar after EMA8 moves
 					// to the other side of SMA20. That bar records where the new shaded region
 					// starts, and the later bars of the same crossing leave it unchanged.
