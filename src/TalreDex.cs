@@ -1572,7 +1572,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		//Calculating angle of line
 		private static double GetAngle(double dY0, double dY1, double dTickSize)
 		{
-			int multiplier = 10;
+			int run = 10;
 
 			// Working in ticks lets the same degree thresholds (5 and 10 in OnBarUpdate) mean the
 			// same thing on instruments with different tick sizes. Callers pass a value 10 bars
@@ -1581,9 +1581,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 
 			// Atan2 is used instead of Atan(delta / 10) to keep the constant run explicit. The
 			// factor 180 / PI converts radians to degrees.
-			double angle = System.Math.Atan2(deltaYticks, multiplier) * (180 / Math.PI);
-
-			return angle;
+			return Math.Atan2(deltaYticks, run) * (180 / Math.PI);
 		}
 
 
